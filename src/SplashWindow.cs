@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using RSG.Metadata.Util;
+using System.Xml.XPath;
+using RSG.Base.Configuration;
+using p4API;
+using RSG.SourceControl.Perforce;
+using RSG.Base.Editor;
+
+namespace Cutscene_Tracker
+{
+    /// <summary>
+    /// Interaction logic for SplashWindow.xaml
+    /// </summary>
+    public partial class SplashWindow : Window
+    {
+        public SplashWindow()
+        {           
+            // Builds the XAML labels; the public label_update field is null until this runs.
+            InitializeComponent();
+        }
+    }
+}
