@@ -5,7 +5,6 @@ using System.Xml.XPath;
 using RSG.Base.Configuration;
 using p4API;
 using RSG.SourceControl.Perforce;
-using RSG.Base.Editor;
 
 namespace Cutscene_Tracker
 {
