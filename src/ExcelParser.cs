@@ -20,9 +20,7 @@ namespace Cutscene_Tracker
             data.Columns.Add("Dif");
             data.Columns.Add("Is Concat");
             data.Columns[4].DataType = typeof(bool);
-            // This path is separate from Settings.xcelPath, so changing one does not change the
-            // other.
-            String xlsxpath = "X:\\gta5\\docs\\production\\GTAV_CAMERA_TRACKING.xlsm";
+            String xlsxpath = Settings.xcelPath;
             Microsoft.Office.Interop.Excel.Application excelInstance = new Microsoft.Office.Interop.Excel.Application();
             excelInstance.Visible = false;
             // No prompts can block the hidden instance.

@@ -35,8 +35,8 @@ namespace Cutscene_Tracker
             
         }
         /// <summary>
-        /// The first part starts at 0, and each later part takes the previous part's AssetDuration
-        /// as its TimeStart.
+        /// The first part starts at 0, and each later part starts where the previous part ends: its
+        /// TimeStart plus its AssetDuration.
         /// </summary>
         private void SetTimecodes()
         {
@@ -48,7 +48,7 @@ namespace Cutscene_Tracker
                 if (cut.Value.ConcatListparts.Count > 1)
                     for(int i = 1; i < cut.Value.ConcatListparts.Count; ++i)
                     {
-                        cut.Value.ConcatListparts[i].TimeStart = cut.Value.ConcatListparts[i-1].AssetDuration;
+                        cut.Value.ConcatListparts[i].TimeStart = cut.Value.ConcatListparts[i-1].TimeStart + cut.Value.ConcatListparts[i-1].AssetDuration;
                     }
             }
         }

@@ -85,4 +85,16 @@ public class ParserTests
         Assert.Equal(new[] { "Heist" }, parser.gConcutList.Keys);
         Assert.Equal(new[] { 1, 2, 3 }, parser.gConcutList["Heist"].ConcatListparts.Select(part => part.AssetDuration));
     }
+
+    [Fact]
+    public void ReadCutsceneDataStartsEachConcatPartWhereThePreviousEnds()
+    {
+        WriteConcatList("Heist", WriteShot(m_Root, "a.cutxml", 30), WriteShot(m_Root, "b.cutxml", 10), WriteShot(m_Root, "c.cutxml", 20));
+
+        Parser_cut parser = new Parser_cut();
+        parser.ReadCutsceneData();
+        CutInfo cut = parser.gCutsscneList["heist"];
+        Assert.Equal(new[] { 0, 30, 40 }, cut.ConcatListparts.Select(part => part.TimeStart));
+        Assert.Equal(60, cut.TotalDuration);
+    }
 }
