@@ -2,7 +2,6 @@
 // file is read as plain XML: an element with a "type" attribute points to the structure of its
 // children, an element whose children are all "Item" is an array, another element with children
 // is a structure, and an element without children is a string.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

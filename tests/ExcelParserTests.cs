@@ -33,7 +33,7 @@ public class ExcelParserTests
 
     private static string Cell(string reference, string text)
     {
-        return "<c r=\"" + reference + "\" t=\"inlineStr\"><is><t>" + text + "</t></is></c>";
+        return string.Format("<c r=\"{0}\" t=\"inlineStr\"><is><t>{1}</t></is></c>", reference, text);
     }
 
     [Fact]
