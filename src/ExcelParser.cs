@@ -36,7 +36,8 @@ namespace Cutscene_Tracker
             int rows = range.Rows.Count;
             int columns = range.Columns.Count;
             double a = rows - 8;
-            double c = 100.0 / a;
+            // A sheet that ends at row 8 has one data row, which counts as 0%.
+            double c = a > 0 ? 100.0 / a : 0;
             int progCount=0;
             // Data rows start at row 8.
             int i = 8;
