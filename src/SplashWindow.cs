@@ -1,10 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using RSG.Metadata.Util;
-using System.Xml.XPath;
-using RSG.Base.Configuration;
-using p4API;
-using RSG.SourceControl.Perforce;
 
 namespace Cutscene_Tracker
 {

@@ -1,17 +1,17 @@
-// Stand-in for the Perforce client (p4API and RSG.SourceControl.Perforce). There is no server:
+// Stand-in for the Perforce client (RSG.SourceControl.Perforce). There is no server:
 // "sync" copies files from a local depot folder, laid out as the workspace is with the drive or
 // root taken off, to their workspace paths.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
 
-namespace p4API
+namespace RSG.SourceControl.Perforce
 {
-    public class P4Connection
+    public class P4
     {
         private string m_Depot;
 
-        public P4Connection(string depot)
+        public P4(string depot)
         {
             m_Depot = depot;
         }
@@ -42,16 +42,6 @@ namespace p4API
                     }
                 }
             }
-        }
-    }
-}
-
-namespace RSG.SourceControl.Perforce
-{
-    public class P4 : p4API.P4Connection
-    {
-        public P4(string depot) : base(depot)
-        {
         }
     }
 }
