@@ -21,9 +21,9 @@ namespace Cutscene_Tracker
             foreach (DataRow row in excel.data.Rows)
             {
                 string cutName = row["CutName"].ToString().ToLower();
-                if (parser.gCutsscneList.ContainsKey(cutName))
+                if (parser.gCutsceneList.ContainsKey(cutName))
                 {
-                    CutInfo cut = parser.gCutsscneList[cutName];
+                    CutInfo cut = parser.gCutsceneList[cutName];
                     row["Export Length"] = cut.TotalDuration;
                     int length;
                     if (int.TryParse(row["Length"].ToString(), out length))

@@ -17,18 +17,18 @@ namespace Cutscene_Tracker
     /// </summary>
     class Parser_cut
     {
-        public SortedDictionary<String, CutInfo> gConcutList;
+        public SortedDictionary<String, CutInfo> gConcatList;
         public SortedDictionary<String, ShotsInfo> gCutsList;
-        public SortedDictionary<String, CutInfo> gCutsscneList;
+        public SortedDictionary<String, CutInfo> gCutsceneList;
         StructureDictionary structDict;
         private IConfig g_Config;
         private IBranch branch;
 
         public Parser_cut()
         {
-            gConcutList = new SortedDictionary<String, CutInfo>();
+            gConcatList = new SortedDictionary<String, CutInfo>();
             gCutsList = new SortedDictionary<String, ShotsInfo>();
-            gCutsscneList = new SortedDictionary<String, CutInfo>();
+            gCutsceneList = new SortedDictionary<String, CutInfo>();
             // The constructor loads the metadata definitions, so creating a parser needs the
             // project config to be reachable.
             InitObjectParser();
@@ -41,7 +41,7 @@ namespace Cutscene_Tracker
         private void SetTimecodes()
         {
 
-            foreach (var cut in gCutsscneList)
+            foreach (var cut in gCutsceneList)
             {
                 if (cut.Value.ConcatListparts.Count > 0)
                     cut.Value.ConcatListparts[0].TimeStart = 0;
@@ -78,14 +78,14 @@ namespace Cutscene_Tracker
                     String dirname = Path.GetFileNameWithoutExtension(dir).ToLower();
                     // Keys are lowercased, so two folders whose names differ only by case throw
                     // here.
-                    gCutsscneList.Add(dirname, cutinf);
+                    gCutsceneList.Add(dirname, cutinf);
                 }
                 else 
                     if (File.Exists(cut_file)) //cutscenes with out script
                     {
                         CutInfo cutinf = new CutInfo(cut_file);
                         String dirname = Path.GetFileNameWithoutExtension(dir).ToLower();
-                        gCutsscneList.Add(dirname, cutinf);
+                        gCutsceneList.Add(dirname, cutinf);
                     }
             }
             /* cut lists  */
@@ -101,9 +101,9 @@ namespace Cutscene_Tracker
                     CutInfo inf;
                     // A matching cutscene loses its own parts. With no match, the concatlist file
                     // becomes a new entry, which is added only after its parts are filled.
-                    if (gCutsscneList.ContainsKey(cutsceneName))
+                    if (gCutsceneList.ContainsKey(cutsceneName))
                     {
-                        inf = gCutsscneList[cutsceneName];
+                        inf = gCutsceneList[cutsceneName];
                         inf.ConcatListparts.Clear();
                     }
                     else
@@ -119,7 +119,7 @@ namespace Cutscene_Tracker
                     }
                     if (is_concat)
                     {
-                        gCutsscneList.Add(cutsceneName, inf);
+                        gCutsceneList.Add(cutsceneName, inf);
                     }
                 }
             }
@@ -176,7 +176,7 @@ namespace Cutscene_Tracker
                     ShotsInfo sh = new ShotsInfo(part);
                     inf.ConcatListparts.Add(sh);
                 }
-                gConcutList.Add(inf.Name, inf);
+                gConcatList.Add(inf.Name, inf);
             }
         }
         /// <summary>
@@ -197,8 +197,8 @@ namespace Cutscene_Tracker
                     {
                         if (line.Contains("filename"))
                         {
-                            String[] slit = line.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
-                            parts.Add(slit[2]);
+                            String[] pieces = line.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                            parts.Add(pieces[2]);
                         }
                     }
                 }
@@ -215,8 +215,8 @@ namespace Cutscene_Tracker
             List<string> parts = new List<string>();
             MetaFile metaFile = new MetaFile(file, structDict, true);
 
-            ITunable ass = Tunable.FindFirstStuctureNamed("parts", metaFile.Members);
-            ArrayTunable arr = ass as ArrayTunable;
+            ITunable partsTunable = Tunable.FindFirstStuctureNamed("parts", metaFile.Members);
+            ArrayTunable arr = partsTunable as ArrayTunable;
 
             foreach (ITunable item in arr.Items)
             {
@@ -224,10 +224,10 @@ namespace Cutscene_Tracker
                 if (item is PointerTunable)
                 {
                     PointerTunable pointer = item as PointerTunable;
-                    ITunable fs = pointer.Value as ITunable;
-                    if (fs is StructureTunable)
+                    ITunable target = pointer.Value as ITunable;
+                    if (target is StructureTunable)
                     {
-                        StructureTunable str = fs as StructureTunable;
+                        StructureTunable str = target as StructureTunable;
                         StringTunable namefile = str["filename"] as StringTunable;
                         parts.Add(namefile.Value);
                     }
@@ -239,7 +239,7 @@ namespace Cutscene_Tracker
         {
             MetaFile metaFile = new MetaFile(file, structDict, true);
 
-            ITunable ass = Tunable.FindFirstStuctureNamed("parts", metaFile.Members);
+            ITunable partsTunable = Tunable.FindFirstStuctureNamed("parts", metaFile.Members);
         }
     }
 }

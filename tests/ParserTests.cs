@@ -82,8 +82,8 @@ public class ParserTests
 
         Parser_cut parser = new Parser_cut();
         parser.ReadConcatFiles();
-        Assert.Equal(new[] { "Heist" }, parser.gConcutList.Keys);
-        Assert.Equal(new[] { 1, 2, 3 }, parser.gConcutList["Heist"].ConcatListparts.Select(part => part.AssetDuration));
+        Assert.Equal(new[] { "Heist" }, parser.gConcatList.Keys);
+        Assert.Equal(new[] { 1, 2, 3 }, parser.gConcatList["Heist"].ConcatListparts.Select(part => part.AssetDuration));
     }
 
     [Fact]
@@ -93,7 +93,7 @@ public class ParserTests
 
         Parser_cut parser = new Parser_cut();
         parser.ReadCutsceneData();
-        CutInfo cut = parser.gCutsscneList["heist"];
+        CutInfo cut = parser.gCutsceneList["heist"];
         Assert.Equal(new[] { 0, 30, 40 }, cut.ConcatListparts.Select(part => part.TimeStart));
         Assert.Equal(60, cut.TotalDuration);
     }
