@@ -35,39 +35,39 @@ namespace Cutscene_Tracker
             Range range = worksheet.UsedRange;
             int rows = range.Rows.Count;
             int columns = range.Columns.Count;
-            double a = rows - 8;
+            double steps = rows - 8;
             // A sheet that ends at row 8 has one data row, which counts as 0%.
-            double c = a > 0 ? 100.0 / a : 0;
+            double percentPerRow = steps > 0 ? 100.0 / steps : 0;
             int progCount=0;
             // Data rows start at row 8.
             int i = 8;
             while (i <= rows)
             {
-                int per = Convert.ToInt32(c * progCount);
+                int percent = Convert.ToInt32(percentPerRow * progCount);
                 progCount++;
-                dynamic hasConcat = null;
+                dynamic rowType = null;
                 // A cell that fails to read counts as empty, and the row is skipped.
                 try
                 {
-                    hasConcat = range.Cells[i, 2].Value;
+                    rowType = range.Cells[i, 2].Value;
                 }
                 catch
                 { 
                     
                 }
 
-                if(hasConcat!=null)
+                if(rowType!=null)
                 {
-                 if (hasConcat.ToString() == "CS")
+                 if (rowType.ToString() == "CS")
                 {
                     dynamic cutName = range.Cells[i, 4].Value;
-                    dynamic exportname = range.Cells[i, 5].Value;
-                    if (exportname == null) exportname = "";
+                    dynamic length = range.Cells[i, 5].Value;
+                    if (length == null) length = "";
                     if(cutName!=null)
                     {
                         DataRow drow = data.NewRow();
                         drow[0] = cutName.ToString();
-                        drow[1] = exportname.ToString();
+                        drow[1] = length.ToString();
                         data.Rows.Add(drow);
                     }
                 }
