@@ -99,7 +99,7 @@ namespace Cutscene_Tracker
         /// </summary>
         private List<string> returnShotNames(string sFilename)
         {
-            List<string> m_Concatinfo = new List<string>();
+            List<string> shotPaths = new List<string>();
             if (File.Exists(sFilename))
             {
                 string line;
@@ -112,23 +112,21 @@ namespace Cutscene_Tracker
                             // Shot files are expected beside the cutscene file, with ".cutxml"
                             // appended to the listed name.
                             string cutshot = Path.Combine(Path.GetDirectoryName(sFilename), returnValuefromStr(line)+".cutxml");
-                            if (!m_Concatinfo.Contains(cutshot))
+                            if (!shotPaths.Contains(cutshot))
                             {
-                                m_Concatinfo.Add(cutshot);
+                                shotPaths.Add(cutshot);
                             }
                         }
                     }
                 }
             }
-            return m_Concatinfo;
+            return shotPaths;
         }
 
         private string returnValuefromStr(string line)
         {
             char[] delimiterChars = {'<','>'};
-            string stripedline = line;
-           
-            string[] newline = stripedline.Split(delimiterChars,StringSplitOptions.RemoveEmptyEntries);
+            string[] newline = line.Split(delimiterChars,StringSplitOptions.RemoveEmptyEntries);
             // "  <cSceneName>shot01</cSceneName>" splits into "  ", "cSceneName", "shot01",
             // "/cSceneName". Index 2 is the name only when text such as indentation comes before
             // the tag. Fewer than three pieces throws IndexOutOfRangeException.
